@@ -1,5 +1,4 @@
 using UnityEngine;
-using DevionGames;
 using System;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using DevionGames;
 using UnityEngine;
 
 namespace GraphicEffects

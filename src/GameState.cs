@@ -1,0 +1,12 @@
+/// <summary>
+/// Loading comes first, so the default value differs from the start state that MainManager.Init
+/// switches to.
+/// </summary>
+public enum GameState
+{
+    Loading,
+    StartScreen,
+    Tutorial,
+    Game,
+    MainMenu
+}

@@ -1,0 +1,5 @@
+public enum ZoneType
+{
+    None,
+    Laboratory
+}
