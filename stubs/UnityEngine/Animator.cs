@@ -70,26 +70,22 @@ namespace UnityEngine
         public void AddTransition(string from, string to, string parameter, bool value = true) =>
             m_transitions.Add(new Transition { m_from = from.Split(' '), m_to = to, m_parameter = parameter, m_value = value });
 
-        /// <summary>Each frame: the state's behaviours update, then the first transition that holds is taken.</summary>
+        /// <summary>Each frame: the first transition that holds is taken, then the state's behaviours update.</summary>
         internal void Tick(float deltaTime)
         {
-            if (m_current == null)
-            {
-                if (m_states.Count > 0)
-                    Enter(m_states[0]);
-                return;
-            }
-            foreach (StateMachineBehaviour behaviour in m_current.m_behaviours)
-                behaviour.OnStateUpdate(this, default(AnimatorStateInfo), 0);
-            m_stateTime += deltaTime * speed;
-
-            Transition transition = m_transitions.FirstOrDefault(t => t.m_from.Contains(m_current.m_name) &&
+            if (m_current == null && m_states.Count > 0)
+                Enter(m_states[0]);
+            Transition transition = m_transitions.FirstOrDefault(t => m_current != null && t.m_from.Contains(m_current.m_name) &&
                 (t.m_parameter == null ? m_stateTime >= m_current.m_length : GetBool(t.m_parameter) == t.m_value));
-            if (transition == null)
-                return;
-            if (transition.m_parameter != null && m_triggers.Remove(transition.m_parameter))
-                m_parameters[transition.m_parameter] = false;
-            Enter(m_states.Find(s => s.m_name == transition.m_to));
+            if (transition != null)
+            {
+                if (transition.m_parameter != null && m_triggers.Remove(transition.m_parameter))
+                    m_parameters[transition.m_parameter] = false;
+                Enter(m_states.Find(s => s.m_name == transition.m_to));
+            }
+            m_stateTime += deltaTime * speed;
+            foreach (StateMachineBehaviour behaviour in m_current?.m_behaviours ?? new StateMachineBehaviour[0])
+                behaviour.OnStateUpdate(this, default(AnimatorStateInfo), 0);
         }
 
         private void Enter(State state)

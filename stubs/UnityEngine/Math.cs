@@ -106,8 +106,6 @@ namespace UnityEngine
 
         public bool Intersects(Bounds other) =>
             min.x < other.max.x && other.min.x < max.x && min.y < other.max.y && other.min.y < max.y && min.z < other.max.z && other.min.z < max.z;
-
-        public bool Contains(Vector3 p) => p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
     }
 
     public struct Ray

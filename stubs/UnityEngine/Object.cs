@@ -13,7 +13,7 @@ namespace UnityEngine
         internal readonly int m_id = ++s_lastId;
         internal bool m_destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         // As in Unity, a destroyed object compares equal to null.
         public static implicit operator bool(Object obj) => !ReferenceEquals(obj, null) && !obj.m_destroyed;
@@ -133,6 +133,7 @@ namespace UnityEngine
 
         public GameObject gameObject => m_gameObject;
         public Transform transform => m_gameObject.transform;
+        public override string name { get => m_gameObject.name; set => m_gameObject.name = value; }
         public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>();

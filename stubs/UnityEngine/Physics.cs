@@ -97,7 +97,7 @@ namespace UnityEngine
             s_ignored[layer2, layer1] = ignore;
         }
 
-        /// <summary>The nearest box along the ray; boxes holding the origin are not hit.</summary>
+        /// <summary>The nearest box that the ray enters; a box holding the origin, or that the ray leaves, is not hit.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
 
         public static bool Raycast(Ray ray, float maxDistance, int layerMask) => Raycast(ray, out RaycastHit _, maxDistance, layerMask);
@@ -108,10 +108,8 @@ namespace UnityEngine
             foreach (Collider collider in Queried(layerMask))
             {
                 Bounds box = collider.bounds;
-                if (box.Contains(ray.origin))
-                    continue;
-                float near = 0, far = maxDistance;
-                for (int axis = 0; axis < 3 && near <= far; axis++)
+                float near = float.NegativeInfinity, far = maxDistance;
+                for (int axis = 0; axis < 3; axis++)
                 {
                     float origin = Axis(ray.origin, axis), direction = Axis(ray.direction, axis), min = Axis(box.min, axis), max = Axis(box.max, axis);
                     if (Math.Abs(direction) < 1e-6f)
@@ -124,7 +122,7 @@ namespace UnityEngine
                     near = Math.Max(near, Math.Min(t1, t2));
                     far = Math.Min(far, Math.Max(t1, t2));
                 }
-                if (near <= far && near < hitInfo.distance)
+                if (near >= 0 && near <= far && near < hitInfo.distance)
                     hitInfo.distance = near;
             }
             return !float.IsPositiveInfinity(hitInfo.distance);

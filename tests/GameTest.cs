@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Linq;
+using ProfilePrefs;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is static: one world at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the example does, with its own PlayerPrefs file, and fails a test whose run
+/// threw inside the game's scripts.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string m_prefsFile = Path.GetTempFileName();
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", m_prefsFile);
+        World.Start();
+    }
+
+    public void Dispose()
+    {
+        File.Delete(m_prefsFile);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    protected static MainManager Manager => SingletonGameObject<MainManager>.Instance;
+    protected static Profile Profile => SingletonGameObject<Profile>.Instance;
+    protected static LevelGenerator Generator => SingletonGameObject<LevelGenerator>.Instance;
+    protected static Runner Runner => UnityEngine.Object.FindObjectOfType<Runner>();
+    protected static Animator RunnerAnimator => Runner.GetComponent<Animator>();
+
+    protected static void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+            Assert.True(World.Command(command), "nothing to press for " + command);
+    }
+
+    protected static bool Shows(string screen) => World.Screen().Contains("[" + screen + "]");
+
+    protected static Module[] Course => Generator.GetComponentsInChildren<Module>();
+
+    protected static string[] CourseNames => Course.Select(m => m.name.Replace("(Clone)", "")).ToArray();
+}
