@@ -32,13 +32,16 @@ public static partial class World
     private static void BuildAssets()
     {
         var effects = new EffectsProperties();
-        effects.Add(new EffectProperty("Feathers", GamePlace.Game, 3, PriorityType.Low));
+        effects.Add(new EffectProperty("Feathers", GamePlace.Game, 2, PriorityType.Low));
+        effects.Add(new EffectProperty("Landing", GamePlace.Game, 3, PriorityType.High));
         effects.Add(new EffectProperty("EggSplash", GamePlace.Game, 3, PriorityType.High));
         Resources.Register("EffectsProperties", effects);
-        foreach (string effect in new[] { "Feathers", "EggSplash" })
+        foreach (string effect in new[] { "Feathers", "Landing", "EggSplash" })
         {
             GameObject go = Make(effect, active: false);
-            go.AddComponent<ParticleSystem>();
+            ParticleSystem particles = go.AddComponent<ParticleSystem>();
+            particles.loop = effect == "Feathers";
+            particles.duration = 0.5f;
             go.AddComponent<ParticlePlayer>();
             Resources.Register("Effects/" + effect, go);
         }
@@ -279,7 +282,7 @@ public static partial class World
         renderer.sharedMaterial = new Material { name = "Chicken" };
         go.AddComponent<Runner>().Set("m_floorDetected", feet).Set("m_renderer", renderer)
             .Set("m_featherEffect", new EffectPlayerUtil.EffectConfig("Feathers") { m_parent = feet })
-            .Set("m_groundedEffect", new EffectPlayerUtil.EffectConfig("Feathers") { m_parent = feet });
+            .Set("m_groundedEffect", new EffectPlayerUtil.EffectConfig("Landing") { m_parent = feet });
 
         var run = new AlwaysRun();
         animator.AddState("Ground", 1, new GroundedDetect(), run);

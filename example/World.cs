@@ -89,6 +89,7 @@ public static partial class World
             lines.Add("  tutorial hint shows " + shows);
         lines.Add("  course: " + string.Join(", ", SingletonGameObject<LevelGenerator>.Instance.GetComponentsInChildren<Module>()
             .Select(m => m.name.Replace("(Clone)", "") + " at " + m.transform.position.x + (m.CurTrapsGroup ? " with " + m.CurTrapsGroup.name.Replace("(Clone)", "") : ""))));
+        lines.Add("  effects playing: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<EffectPlayer>().Where(e => e.IsPlaying).Select(e => e.name.Replace("(Clone)", ""))));
         ProfilePrefs.Profile profile = SingletonGameObject<ProfilePrefs.Profile>.Instance;
         lines.Add("  profile: eggs " + profile.Inventory.Eggs + ", chickens owned " + profile.Inventory.BoughtChickensCount + ", selected " + profile.Settings.SelectedChicken
             + ", best " + (int)profile.Statistic.BestScores + ", games " + profile.Statistic.TotalPlayedGames + ", tutorial views " + profile.Settings.TutorialViews);

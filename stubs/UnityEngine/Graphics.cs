@@ -99,12 +99,23 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>Plays until stopped when it loops, else for its duration.</summary>
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
+        public bool loop = true;
+        public float duration = 1;
+        private bool m_playing;
+        private float m_startTime;
 
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public bool isPlaying => m_playing && (loop || Time.time - m_startTime < duration);
+
+        public void Play()
+        {
+            m_playing = true;
+            m_startTime = Time.time;
+        }
+
+        public void Stop() => m_playing = false;
     }
 
     public class Canvas : Behaviour

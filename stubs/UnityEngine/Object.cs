@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -41,15 +42,10 @@ namespace UnityEngine
         }
 
         /// <summary>The first component of type T on an active GameObject of the scenes.</summary>
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.s_objects)
-            {
-                if (!go.m_destroyed && go.activeInHierarchy && go.GetComponent<T>() is T found)
-                    return found;
-            }
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.s_objects.Where(go => !go.m_destroyed && go.activeInHierarchy).Select(go => go.GetComponent<T>()).Where(c => c != null).ToArray();
     }
 
     public sealed class GameObject : Object
