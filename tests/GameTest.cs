@@ -40,6 +40,22 @@ public abstract class GameTest : IDisposable
             Assert.True(World.Command(command), "nothing to press for " + command);
     }
 
+    /// <summary>Steps frames until the condition holds, failing after max frames.</summary>
+    protected static void StepUntil(Func<bool> condition, int max = 1000)
+    {
+        for (int frame = 0; !condition(); frame++)
+        {
+            Assert.True(frame < max, "condition not met in " + max + " frames");
+            World.Step(1);
+        }
+    }
+
+    /// <summary>From the start screen into a game, through the tutorial's cancel button.</summary>
+    protected static void StartGame() => Run("play", "restart");
+
+    /// <summary>Runs on until the runner dies and the revive or result screen shows.</summary>
+    protected static void RunIntoSaw() => StepUntil(() => Shows("Revive") || Shows("Result"));
+
     protected static bool Shows(string screen) => World.Screen().Contains("[" + screen + "]");
 
     protected static Module[] Course => Generator.GetComponentsInChildren<Module>();
