@@ -56,6 +56,17 @@ public abstract class GameTest : IDisposable
     /// <summary>Runs on until the runner dies and the revive or result screen shows.</summary>
     protected static void RunIntoSaw() => StepUntil(() => Shows("Revive") || Shows("Result"));
 
+    /// <summary>A private field of the game's code, as the inspector shows it.</summary>
+    protected static T Field<T>(object target, string name)
+    {
+        for (Type type = target.GetType(); ; type = type.BaseType)
+        {
+            var field = type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+            if (field != null)
+                return (T)field.GetValue(target);
+        }
+    }
+
     protected static bool Shows(string screen) => World.Screen().Contains("[" + screen + "]");
 
     protected static Module[] Course => Generator.GetComponentsInChildren<Module>();

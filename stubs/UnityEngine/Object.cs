@@ -101,17 +101,17 @@ namespace UnityEngine
             return default(T);
         }
 
-        /// <summary>Components of active GameObjects in this hierarchy.</summary>
-        public T[] GetComponentsInChildren<T>()
+        /// <summary>Components in this hierarchy, of active GameObjects only unless includeInactive.</summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            Collect(transform, found);
+            Collect(transform, found, includeInactive);
             return found.ToArray();
         }
 
-        private static void Collect<T>(Transform t, List<T> found)
+        private static void Collect<T>(Transform t, List<T> found, bool includeInactive)
         {
-            if (!t.gameObject.activeInHierarchy)
+            if (!includeInactive && !t.gameObject.activeInHierarchy)
                 return;
             foreach (Component component in t.gameObject.m_components)
             {
@@ -119,7 +119,7 @@ namespace UnityEngine
                     found.Add(c);
             }
             foreach (Transform child in t.m_children)
-                Collect(child, found);
+                Collect(child, found, includeInactive);
         }
     }
 
@@ -132,7 +132,7 @@ namespace UnityEngine
         public override string name { get => m_gameObject.name; set => m_gameObject.name = value; }
         public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component
