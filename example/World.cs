@@ -81,7 +81,7 @@ public static partial class World
         if (runner)
         {
             Animator animator = runner.GetComponent<Animator>();
-            lines.Add("  runner at " + runner.transform.position + ", " + animator.CurrentState + ", speed " + runner.CurMoveSpeed.ToString("F2") + (animator.GetBool("InTutorial") ? ", tutorial mode" : ""));
+            lines.Add("  runner at " + runner.transform.position + ", " + (animator.CurrentState ?? "standing") + ", speed " + runner.CurMoveSpeed.ToString("F2") + (animator.GetBool("InTutorial") ? ", tutorial mode" : ""));
         }
         TutorialAnimation hint = UnityEngine.Object.FindObjectOfType<TutorialAnimation>();
         string shows = hint ? hint.GetComponent<Animator>().CurrentState : null;

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using AppodealAds.Unity.Api;
 using UnityEngine;
@@ -85,30 +83,19 @@ public class GameOverTests : GameTest
     [Fact]
     public void GivingUpShowsTheResultAndEveryThirdAsksForABanner()
     {
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
+        int[] banners = new int[3];
+        for (int game = 0; game < 3; game++)
         {
-            int[] banners = new int[3];
-            for (int game = 0; game < 3; game++)
-            {
-                if (game == 0)
-                    StartGame();
-                else
-                    Run("restart");
-                StepUntil(() => Manager.GameState == GameState.Game);
-                RunIntoSaw();
+            if (game == 0)
+                StartGame();
+            else
                 Run("restart");
-                Assert.True(Shows("Result"));
-                banners[game] = output.ToString().Split("Appodeal.show: ad type 1,").Length - 1;
-            }
-            Assert.Equal(new[] { 0, 0, 1 }, banners);
+            StepUntil(() => Manager.GameState == GameState.Game);
+            RunIntoSaw();
+            banners[game] = Printed(() => Run("restart")).Split("Appodeal.show: ad type 1,").Length - 1;
+            Assert.True(Shows("Result"));
         }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        Assert.Equal(new[] { 0, 0, 1 }, banners);
     }
 
     [Fact]

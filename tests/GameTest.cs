@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", m_prefsFile);
+        UnityEngine.Random.InitState(1);
         World.Start();
     }
 
@@ -55,6 +56,23 @@ public abstract class GameTest : IDisposable
 
     /// <summary>Runs on until the runner dies and the revive or result screen shows.</summary>
     protected static void RunIntoSaw() => StepUntil(() => Shows("Revive") || Shows("Result"));
+
+    /// <summary>What the run prints, such as the stand-ins' reports, while the action runs.</summary>
+    protected static string Printed(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
 
     /// <summary>A private field of the game's code, as the inspector shows it.</summary>
     protected static T Field<T>(object target, string name)

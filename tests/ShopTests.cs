@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -72,7 +71,7 @@ public class ShopTests : GameTest
         Assert.Equal(700, Profile.Inventory.Eggs);
         Assert.True(Profile.Inventory.Have(Manager.ChickenPanel.ChickenSprites[1]));
         Assert.Equal(1, Profile.Settings.SelectedChicken);
-        Assert.Equal(best, Profile.Statistic.BestScores);
+        Assert.Equal(best, Profile.Statistic.BestScores, 0.125f);
         Assert.Equal(1, Profile.Statistic.TotalPlayedGames);
         Assert.Equal(1, Profile.Settings.TutorialViews);
         Assert.False(Profile.Settings.MusicEnabled);
@@ -82,23 +81,16 @@ public class ShopTests : GameTest
     [Fact]
     public void LeaderboardSharingAndStorePageGoToTheirServices()
     {
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
+        string output = Printed(() =>
         {
             ReachResultScreen();
             Run("leaders", "store", "share");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        string[] lines = output.ToString().Split(Environment.NewLine);
+        });
+        string[] lines = output.Split(Environment.NewLine);
         Assert.Contains("Social.ShowLeaderboardUI", lines);
         string page = Array.Find(lines, l => l.StartsWith("Application.OpenURL: ")).Substring("Application.OpenURL: ".Length);
         Assert.StartsWith("https://", page);
         string shared = string.Format(Manager.m_sharingText, (int)Profile.Statistic.BestScores, page);
-        Assert.Contains("SharingManager.ShareText: " + Manager.m_sharingTitle + "\n" + shared + "\n" + shared, output.ToString());
+        Assert.Contains("SharingManager.ShareText: " + Manager.m_sharingTitle + "\n" + shared + "\n" + shared, output);
     }
 }

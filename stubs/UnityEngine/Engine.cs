@@ -131,14 +131,8 @@ namespace UnityEngine
             s_objects.RemoveAll(go => go.m_destroyed);
         }
 
-        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            if (owner.gameObject.activeInHierarchy)
-                Resume(owner, routine);
-        }
-
         /// <summary>Runs a coroutine to its next yield; it waits a frame, or for an AsyncOperation to be done.</summary>
-        private static void Resume(MonoBehaviour owner, IEnumerator routine)
+        internal static void Resume(MonoBehaviour owner, IEnumerator routine)
         {
             if (owner && owner.gameObject.activeInHierarchy && Call(routine.MoveNext))
                 s_coroutines.Add((owner, routine, Time.frameCount));

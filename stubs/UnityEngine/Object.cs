@@ -155,7 +155,8 @@ namespace UnityEngine
     {
         internal bool m_awoken, m_started, m_onEnabled;
 
-        public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        /// <summary>Runs the routine to its first yield now; it does not start on an inactive GameObject.</summary>
+        public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
 
         /// <summary>Calls the named method after time seconds of game time.</summary>
         public void Invoke(string methodName, float time) => Engine.s_invokes.Add((this, methodName, Time.time + time));
