@@ -88,7 +88,8 @@ public static partial class World
         if (shows != null && shows != "Idle")
             lines.Add("  tutorial hint shows " + shows);
         lines.Add("  course: " + string.Join(", ", SingletonGameObject<LevelGenerator>.Instance.GetComponentsInChildren<Module>()
-            .Select(m => m.name.Replace("(Clone)", "") + " at " + m.transform.position.x + (m.CurTrapsGroup ? " with " + m.CurTrapsGroup.name.Replace("(Clone)", "") : ""))));
+            .Select(m => m.name.Replace("(Clone)", "") + " " + (m.transform.position.x - m.Width / 2) + ".." + (m.transform.position.x + m.Width / 2)
+                + (m.CurTrapsGroup ? " with " + m.CurTrapsGroup.name.Replace("(Clone)", "") : "") + (m is CheckPoint && m.GetComponent<Animator>().GetBool("Triggered") ? ", glass triggered" : ""))));
         lines.Add("  effects playing: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<EffectPlayer>().Where(e => e.IsPlaying).Select(e => e.name.Replace("(Clone)", ""))));
         ProfilePrefs.Profile profile = SingletonGameObject<ProfilePrefs.Profile>.Instance;
         lines.Add("  profile: eggs " + profile.Inventory.Eggs + ", chickens owned " + profile.Inventory.BoughtChickensCount + ", selected " + profile.Settings.SelectedChicken

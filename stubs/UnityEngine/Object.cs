@@ -56,8 +56,6 @@ namespace UnityEngine
         internal int m_state = Engine.s_newState;
         internal bool m_keep;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -184,7 +182,7 @@ namespace UnityEngine
         internal Transform m_parent;
         internal readonly List<Transform> m_children = new List<Transform>();
 
-        public Transform parent { get => m_parent; set => SetParent(value); }
+        public Transform parent => m_parent;
         public Transform root => m_parent == null ? this : m_parent.root;
         public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
         public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value.normalized; }

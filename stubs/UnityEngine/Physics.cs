@@ -10,7 +10,6 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezePositionY = 4,
         FreezePositionZ = 8
     }
