@@ -144,9 +144,11 @@ namespace UnityEngine
             set
             {
                 m_Enabled = value;
-                (this as MonoBehaviour)?.Refresh();
+                EnabledChanged();
             }
         }
+
+        internal virtual void EnabledChanged() { }
     }
 
     public class MonoBehaviour : Behaviour
@@ -158,6 +160,8 @@ namespace UnityEngine
 
         /// <summary>Calls the named method after time seconds of game time.</summary>
         public void Invoke(string methodName, float time) => Engine.s_invokes.Add((this, methodName, Time.time + time));
+
+        internal override void EnabledChanged() => Refresh();
 
         /// <summary>Sends OnEnable or OnDisable when the script's live, active and enabled state changes.</summary>
         internal void Refresh()

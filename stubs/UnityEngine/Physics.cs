@@ -23,20 +23,13 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
     }
 
-    public class Collider : Component
+    /// <summary>A Behaviour here, for its enabled switch.</summary>
+    public class Collider : Behaviour
     {
-        [SerializeField]
-        private bool m_Enabled = true;
-
-        public bool enabled
+        internal override void EnabledChanged()
         {
-            get => m_Enabled;
-            set
-            {
-                m_Enabled = value;
-                if (!value)
-                    Physics.Forget(this);
-            }
+            if (!enabled)
+                Physics.Forget(this);
         }
 
         [field: SerializeField]
