@@ -32,7 +32,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, asset and setting: a fresh start, for tests.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_objects)
+            foreach (GameObject go in s_objects.Where(go => go.transform.parent == null))
                 Kill(go);
             s_objects.Clear();
             s_toDestroy.Clear();
@@ -109,7 +109,7 @@ namespace UnityEngine
 
             foreach (GameObject go in s_objects.ToArray())
             {
-                if (go.m_state == 2 && !go.m_destroyed && go.activeInHierarchy && go.GetComponent<Animator>() is Animator animator && animator.enabled)
+                if (go.IsLive && go.GetComponent<Animator>() is Animator animator && animator.enabled)
                     Call(() => animator.Tick(Time.deltaTime));
             }
             Broadcast("LateUpdate");
@@ -142,7 +142,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in s_objects.ToArray())
             {
-                if (go.m_state != 2 || go.m_destroyed || !go.activeInHierarchy)
+                if (!go.IsLive)
                     continue;
                 foreach (Component component in go.m_components.ToArray())
                 {
@@ -205,7 +205,7 @@ namespace UnityEngine
         /// <summary>Sends Awake and OnEnable/OnDisable through a hierarchy whose active state may have changed.</summary>
         internal static void UpdateActive(GameObject go)
         {
-            bool active = go.m_state == 2 && !go.m_destroyed && go.activeInHierarchy;
+            bool active = go.IsLive;
             foreach (Component component in go.m_components.ToArray())
             {
                 if (component is MonoBehaviour script)
@@ -233,14 +233,18 @@ namespace UnityEngine
             Kill(go);
         }
 
+        /// <summary>Marks the hierarchy destroyed, then sends its scripts OnDisable in one pass.</summary>
         private static void Kill(GameObject go)
         {
-            go.m_destroyed = true;
+            GameObject[] hierarchy = go.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToArray();
+            foreach (GameObject g in hierarchy)
+                g.m_destroyed = true;
             UpdateActive(go);
-            foreach (Component component in go.m_components)
-                component.m_destroyed = true;
-            foreach (Transform child in go.transform.m_children)
-                Kill(child.gameObject);
+            foreach (GameObject g in hierarchy)
+            {
+                foreach (Component component in g.m_components)
+                    component.m_destroyed = true;
+            }
         }
 
         /// <summary>Wakes objects built into a scene, in the order they were made.</summary>
@@ -256,7 +260,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in s_objects.ToArray())
             {
-                if (go.m_state == 2 && !go.m_destroyed && go.activeInHierarchy)
+                if (go.IsLive)
                     SendToGameObject(go, message, arg);
             }
         }
@@ -503,7 +507,7 @@ namespace UnityEngine.SceneManagement
             int index = s_scenes.FindIndex(s => s.name == name);
             foreach (GameObject go in Engine.s_objects.ToArray())
             {
-                if (go.transform.parent == null && !go.m_keep && go.m_state != 0)
+                if (go.transform.parent == null && !go.m_keep)
                     Engine.DestroyNow(go);
             }
             Engine.s_objects.RemoveAll(go => go.m_destroyed);

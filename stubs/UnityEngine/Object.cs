@@ -72,6 +72,9 @@ namespace UnityEngine
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => m_activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
+        /// <summary>Woken, not destroyed and active: its scripts get messages, its colliders touch.</summary>
+        internal bool IsLive => m_state == 2 && !m_destroyed && activeInHierarchy;
+
         public void SetActive(bool value)
         {
             if (m_activeSelf == value)
@@ -166,7 +169,7 @@ namespace UnityEngine
         /// <summary>Sends OnEnable or OnDisable when the script's live, active and enabled state changes.</summary>
         internal void Refresh()
         {
-            bool on = m_awoken && enabled && !m_destroyed && !gameObject.m_destroyed && gameObject.m_state == 2 && gameObject.activeInHierarchy;
+            bool on = m_awoken && enabled && !m_destroyed && gameObject.IsLive;
             if (on == m_onEnabled)
                 return;
             m_onEnabled = on;

@@ -145,7 +145,7 @@ namespace UnityEngine
             var colliders = new List<Collider>();
             foreach (GameObject go in Engine.s_objects)
             {
-                if (go.m_state != 2 || go.m_destroyed || !go.activeInHierarchy)
+                if (!go.IsLive)
                     continue;
                 foreach (Component component in go.m_components)
                 {
@@ -171,7 +171,7 @@ namespace UnityEngine
             foreach (GameObject go in Engine.s_objects.ToArray())
             {
                 Rigidbody body = go.GetComponent<Rigidbody>();
-                if (body == null || body.isKinematic || go.m_state != 2 || !go.activeInHierarchy)
+                if (body == null || body.isKinematic || !go.IsLive)
                     continue;
                 Vector3 move = body.velocity * deltaTime;
                 if ((body.constraints & RigidbodyConstraints.FreezePositionY) != 0)
