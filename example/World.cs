@@ -74,6 +74,8 @@ public static partial class World
 
     public static string Screen()
     {
+        if (Engine.HasQuit)
+            return "the game has quit";
         var lines = new List<string> { "frame " + Time.frameCount + ", state " + SingletonGameObject<MainManager>.Instance.GameState + ", time scale " + Time.timeScale };
         foreach (var screen in s_screens.Where(s => s.shown()))
             lines.Add("  [" + screen.label + "] " + screen.text?.Invoke());

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// One instance of T for the whole run: the scene's own object of type T when there is one, else a
 /// new GameObject. It is kept across scene loads, and a copy of T that a reloaded scene brings along
-/// removes itself.
+/// removes itself. The instance is torn down when the application quits.
 /// </summary>
 public class SingletonGameObject<T> : MonoBehaviour where T : SingletonGameObject<T>
 {
@@ -69,6 +69,18 @@ public class SingletonGameObject<T> : MonoBehaviour where T : SingletonGameObjec
         if (s_instance != null && s_instance != this)
         {
             Destroy(gameObject);
+        }
+    }
+
+    /// <summary>
+    /// A singleton that frees others in its DeInit (MainManager) was made before them, so it gets
+    /// the message first and the ones it frees find no instance left here.
+    /// </summary>
+    private void OnApplicationQuit()
+    {
+        if (s_instance == this)
+        {
+            FreeInstance();
         }
     }
 }

@@ -79,6 +79,20 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void QuittingKeepsAPurchaseAndCountsTheGameOnce()
+    {
+        ReachResultScreen();
+        Profile.Inventory.Eggs = 1000;
+        Run("right", "buy", "esc", "exit");
+
+        World.Start();
+
+        Assert.Equal(700, Profile.Inventory.Eggs);
+        Assert.True(Profile.Inventory.Have(Manager.ChickenPanel.ChickenSprites[1]));
+        Assert.Equal(1, Profile.Statistic.TotalPlayedGames);
+    }
+
+    [Fact]
     public void LeaderboardSharingAndStorePageGoToTheirServices()
     {
         string output = Printed(() =>

@@ -176,12 +176,12 @@ namespace UnityEngine
                 Call(() => method.Invoke(script, args));
         }
 
-        internal static void SendToGameObject(GameObject go, string message, object arg)
+        internal static void SendToGameObject(GameObject go, string message, params object[] args)
         {
             foreach (Component component in go.m_components.ToArray())
             {
                 if (component is MonoBehaviour script && script.m_awoken && !script.m_destroyed)
-                    Send(script, message, arg);
+                    Send(script, message, args);
             }
         }
 
@@ -256,12 +256,13 @@ namespace UnityEngine
                 UpdateActive(go);
         }
 
-        internal static void SendToAll(string message, object arg)
+        /// <summary>Sends the message to the scripts of every active object, in the order the objects were made.</summary>
+        internal static void SendToAll(string message, params object[] args)
         {
             foreach (GameObject go in s_objects.ToArray())
             {
                 if (go.IsLive)
-                    SendToGameObject(go, message, arg);
+                    SendToGameObject(go, message, args);
             }
         }
 
@@ -404,10 +405,11 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>Writes PlayerPrefs, as Unity does on quitting, and ends the run.</summary>
+        /// <summary>Sends OnApplicationQuit, writes PlayerPrefs, as Unity does on quitting, and ends the run.</summary>
         public static void Quit()
         {
             Console.WriteLine("Application.Quit");
+            Engine.SendToAll("OnApplicationQuit");
             PlayerPrefs.Save();
             Engine.HasQuit = true;
         }
