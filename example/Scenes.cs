@@ -73,7 +73,7 @@ public static partial class World
         s_high = Group("High", new[] { -3f, 0f, 3f }, new float[0]);
         s_checkPointEggs = Group("CheckPointEggs", new float[0], new[] { 3f, 3.5f, 4f });
         s_tutorialJump = Group("TutorialJump", new[] { 1f }, new float[0], (-0.4f, "Jump"));
-        s_tutorialJerk = Group("TutorialJerk", new[] { 1f, 1.8f, 2.6f }, new float[0], (-0.4f, "Jump"), (0.6f, "Jerk"));
+        s_tutorialJerk = Group("TutorialJerk", new[] { 1f, 1.8f, 2.6f }, new float[0], (-0.4f, "Jump"), (1f, "Jerk"));
         s_tutorialEggs = Group("TutorialEggs", new float[0], new[] { -1f, 0f, 1f });
 
         s_module = BuildModule<Module>("Module", false);

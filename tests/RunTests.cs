@@ -13,7 +13,7 @@ public class RunTests : GameTest
         var groups = new SortedDictionary<float, string>();
         var runnerStates = new HashSet<string>();
         var hints = new HashSet<string>();
-        for (int frame = 0; frame < 600; frame++)
+        for (int frame = 0; frame < 1500; frame++)
         {
             World.Step(1);
             foreach (Module module in Course.Where(m => !(m is CheckPoint)))
@@ -23,7 +23,7 @@ public class RunTests : GameTest
         }
 
         Assert.Equal(GameState.Tutorial, Manager.GameState);
-        Assert.True(Runner.transform.position.x > 45);
+        Assert.True(Runner.transform.position.x > 100);
         Assert.Equal(4f, Runner.CurMoveSpeed);
         Assert.Equal(new[] { "TutorialJump", "TutorialJerk", "TutorialEggs", "TutorialJump", "TutorialJerk" }, groups.Values.Take(5));
         Assert.Superset(new HashSet<string> { "Jump", "Jerk", "Falling", "Ground" }, runnerStates);
