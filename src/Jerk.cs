@@ -57,6 +57,11 @@ public class Jerk : HeightCurve
         // Falling for good.
         Runner.CurrentDetectFallingStates--;
         animator.SetBool(m_JerkStateName, false);
+        // A jerk left before its height curve ends takes its speed boost with it.
+        if (m_reseted == false)
+        {
+            Runner.CurSpeedUp = 0;
+        }
 
         base.OnStateExit(animator, stateInfo, layerIndex);
     }

@@ -532,6 +532,11 @@ public class Runner : MonoBehaviour
         Rigidbody.isKinematic = false;
         // Treats the revive as a landing so jump flags and constraints reset.
         OnGrounded();
+        // A landing restarts the feather trail only after a jump; a death on the ground stopped it too.
+        if (m_curEffectPlayer == null)
+        {
+            m_curEffectPlayer = SingletonGameObject<EffectManager>.Instance.PlayEffect(m_featherEffect.m_effectName, GraphicEffects.GamePlace.Game, m_featherEffect.m_parent);
+        }
     }
 
     /// <summary>

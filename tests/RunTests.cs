@@ -83,6 +83,12 @@ public class RunTests : GameTest
         Assert.Equal("Ground", RunnerAnimator.CurrentState);
         Assert.Equal(0.5f, Runner.transform.position.y);
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<EffectPlayer>(), e => e.name == "Landing(Clone)" && e.IsPlaying);
+
+        // A jump during a jerk's curve leaves the jerk, and its speed boost ends with it.
+        Run("jump", "jerk", "jump");
+        Assert.Equal("DoubleJump", RunnerAnimator.CurrentState);
+        Assert.Equal(0f, Runner.CurSpeedUp);
+        Assert.Equal(Runner.CurMoveSpeed, Runner.Rigidbody.velocity.x);
     }
 
     [Fact]

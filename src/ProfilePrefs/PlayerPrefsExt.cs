@@ -58,13 +58,13 @@ namespace ProfilePrefs
     }
 
     /// <summary>
-    /// Stores the value shifted by a random offset; reading subtracts it back, which can lose low
-    /// bits for large offsets.
+    /// Stores the value shifted by a random offset; the shifted value is kept in a double, so reading
+    /// subtracts the offset back without losing the float's low bits.
     /// </summary>
     public struct Float
     {
-        private float m_value;
-        private float m_random;
+        private double m_value;
+        private double m_random;
 
         public Float(float f)
         {
@@ -75,7 +75,7 @@ namespace ProfilePrefs
 
         public float Value
         {
-            get { return m_value - m_random; }
+            get { return (float)(m_value - m_random); }
             set 
             { 
                 // Example: writing 5 with offset 300000 stores 300005; reading gives 300005 -
@@ -97,7 +97,7 @@ namespace ProfilePrefs
     }
 
     /// <summary>
-    /// Same masking as Float but exact, since the offset lies in -1000000..999999 and int
+    /// Same masking as Float, kept exact in an int, since the offset lies in -1000000..999999 and int
     /// arithmetic wraps symmetrically.
     /// </summary>
     public struct Int
