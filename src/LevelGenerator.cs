@@ -47,7 +47,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
     /// came from so it can be pushed back under the same key.
     /// </summary>
     private DictionaryPool<Module, Module> m_modulesPool = new DictionaryPool<Module, Module>();
-    private Dictionary<GameObject, Module> m_lastGenerated = new Dictionary<GameObject, Module>();
+    private Dictionary<GameObject, Module> m_modulesGenerated = new Dictionary<GameObject, Module>();
 
     private DictionaryPool<TrapsGroup, TrapsGroup> m_trapGroupsPool = new DictionaryPool<TrapsGroup, TrapsGroup>();
     private Dictionary<GameObject, TrapsGroup> m_trapGroupsGenerated = new Dictionary<GameObject, TrapsGroup>();
@@ -125,13 +125,13 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
     public void SetTriggers(TriggerDetecter createDetecter, TriggerDetecter destroyDetecter)
     {
         createDetecter.EventTriggerExit += OnTriggerExitCreate;
-        destroyDetecter.EventTriggerExit += OnTriggerExitCreateDestroy;
+        destroyDetecter.EventTriggerExit += OnTriggerExitDestroy;
     }
 
     public void UnSetTriggers(TriggerDetecter createDetecter, TriggerDetecter destroyDetecter)
     {
         createDetecter.EventTriggerExit -= OnTriggerExitCreate;
-        destroyDetecter.EventTriggerExit -= OnTriggerExitCreateDestroy;
+        destroyDetecter.EventTriggerExit -= OnTriggerExitDestroy;
     }
 
     public void StartGenerateTutorial()
@@ -170,16 +170,16 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
     {
         // DestroyModule removes the entry itself, so this loop always shrinks; First() is used
         // because the dictionary cannot change during a foreach.
-        while (m_lastGenerated.Count > 0)
+        while (m_modulesGenerated.Count > 0)
         {
-            var firstElement = m_lastGenerated.First();
+            var firstElement = m_modulesGenerated.First();
             GameObject go = firstElement.Key;
             Module module = go.GetComponent<Module>();
 
             DestroyModule(module);
         }
 
-        m_lastGenerated.Clear();
+        m_modulesGenerated.Clear();
         // These maps are cleared without pooling; instances still listed here remain in the scene.
         m_trapGroupsGenerated.Clear();
         m_trapsGenerated.Clear();
@@ -238,7 +238,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
 
         // The key is the instance and the value is the prefab, which DestroyModule needs to push
         // the instance back into the right pool.
-        m_lastGenerated.Add(module.gameObject, nextPrefab);
+        m_modulesGenerated.Add(module.gameObject, nextPrefab);
 
         TrapsGroup trapGroup = null;
 
@@ -257,7 +257,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
             {
                 TrapsGroup trapInstance = m_trapGroupsPool.GetFromPool(trapGroup, UnityEngine.Object.Instantiate);
 
-                SetActivePoolObbject(trapInstance.gameObject, true);
+                SetActivePoolObject(trapInstance.gameObject, true);
 
                 m_trapGroupsGenerated.Add(trapInstance.gameObject, trapGroup);
 
@@ -269,7 +269,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
 
         // The module is activated before Init so the effects and trap group set up in Init run on
         // an active object.
-        SetActivePoolObbject(module.gameObject, true);
+        SetActivePoolObject(module.gameObject, true);
         module.Init(this, trapGroup);
 
         m_lastGeneratedGameObject = module.gameObject;
@@ -281,7 +281,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
 
         TrapsGroup trapGroup = m_trapGroupsPool.GetFromPool(trapGroupPrototype, UnityEngine.Object.Instantiate);
 
-        SetActivePoolObbject(trapGroup.gameObject, true);
+        SetActivePoolObject(trapGroup.gameObject, true);
 
         m_trapGroupsGenerated.Add(trapGroup.gameObject, trapGroupPrototype);
 
@@ -351,7 +351,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
         // The prototype is read before the entry is removed, since it is the pool key.
         TrapsGroup trapGroupPrototype = m_trapGroupsGenerated[trapGroup.gameObject];
 
-        SetActivePoolObbject(trapGroup.gameObject, false);
+        SetActivePoolObject(trapGroup.gameObject, false);
         trapGroup.transform.SetParent(m_trapGroupsHolder);
 
         m_trapGroupsPool.PushToPool(trapGroupPrototype, trapGroup);
@@ -372,7 +372,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
 
     private void DestroyModule(Module module)
     {
-        Module prototype = m_lastGenerated[module.gameObject];
+        Module prototype = m_modulesGenerated[module.gameObject];
 
         // The trap group is pooled before module.DeInit, because DeInit clears CurTrapsGroup.
         TrapsGroup trapGroup = module.CurTrapsGroup;
@@ -383,16 +383,16 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
 
         module.DeInit(this);
 
-        SetActivePoolObbject(module.gameObject, false);
+        SetActivePoolObject(module.gameObject, false);
 
-        m_lastGenerated.Remove(module.gameObject);
+        m_modulesGenerated.Remove(module.gameObject);
 
         m_modulesPool.PushToPool(prototype, module);
     }
 
-    private void OnTriggerExitCreateDestroy(Collider obj)
+    private void OnTriggerExitDestroy(Collider obj)
     {
-        if (m_lastGenerated.ContainsKey(obj.gameObject))
+        if (m_modulesGenerated.ContainsKey(obj.gameObject))
         {
             Module module = obj.gameObject.GetComponent<Module>();
 
@@ -412,7 +412,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
     /// pooled objects stay active.
     /// </summary>
     [System.Diagnostics.Conditional("ENABLE_DISABLE_POOL_OBJECTS")]
-    private void SetActivePoolObbject(GameObject go, bool setIsActive)
+    private void SetActivePoolObject(GameObject go, bool setIsActive)
     {
         go.SetActive(setIsActive);
     }
@@ -422,7 +422,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
         TrapSaw prototype = m_trapsGenerated[trap.gameObject];
         m_trapsPool.PushToPool(prototype, trap);
 
-        SetActivePoolObbject(trap.gameObject, false);
+        SetActivePoolObject(trap.gameObject, false);
         trap.transform.SetParent(m_trapsHolder);
 
         m_trapsGenerated.Remove(trap.gameObject);
@@ -434,7 +434,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
 
         TrapSaw trap = m_trapsPool.GetFromPool(prefab, Instantiate);
 
-        SetActivePoolObbject(trap.gameObject, true);
+        SetActivePoolObject(trap.gameObject, true);
 
         m_trapsGenerated.Add(trap.gameObject, prefab);
 
@@ -485,7 +485,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
 
         Egg egg = m_eggsPool.GetFromPool(prefab, Instantiate);
 
-        SetActivePoolObbject(egg.gameObject, true);
+        SetActivePoolObject(egg.gameObject, true);
 
         m_eggsGenerated.Add(egg.gameObject, prefab);
 
@@ -499,7 +499,7 @@ public class LevelGenerator : SingletonGameObject<LevelGenerator>
         Egg prefab = m_eggsGenerated[egg.gameObject];
         m_eggsPool.PushToPool(prefab, egg);
 
-        SetActivePoolObbject(egg.gameObject, false);
+        SetActivePoolObject(egg.gameObject, false);
         egg.transform.SetParent(m_eggsHolder);
 
         m_eggsGenerated.Remove(egg.gameObject);
