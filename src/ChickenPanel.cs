@@ -105,7 +105,7 @@ public class ChickenPanel : MonoBehaviour
     /// </summary>
     public void Init()
     {
-        //Add first chicken to invetory, if dont have
+        //Add first chicken to inventory, if dont have
         if (SingletonGameObject<ProfilePrefs.Profile>.Instance.Inventory.Have(m_chickenSprites[0]) == false)
         {
             // The first chicken is always owned, so at least one entry can be selected.
@@ -145,13 +145,13 @@ public class ChickenPanel : MonoBehaviour
         // For entry 3 of 12 this shows "03/12".
         m_number.text = (m_selected + 1).ToString("00") + "/" + m_chickenSprites.Length.ToString("00");
 
-        ProfilePrefs.Inventory invetory = SingletonGameObject<ProfilePrefs.Profile>.Instance.Inventory;
+        ProfilePrefs.Inventory inventory = SingletonGameObject<ProfilePrefs.Profile>.Instance.Inventory;
 
-        bool have = invetory.Have(data);
+        bool have = inventory.Have(data);
         m_playButton.SetActive(have);
         m_buyButton.gameObject.SetActive(have == false);
         // Set even while the buy button is hidden, so it is right once that button appears.
-        m_buyButton.interactable = invetory.CanBuy(data);
+        m_buyButton.interactable = inventory.CanBuy(data);
         if (have)
         {
             m_image.sprite = Resources.Load<Sprite>(data.SpritePath);
@@ -171,8 +171,8 @@ public class ChickenPanel : MonoBehaviour
     {
         // Uses the index clamped by the last UpdateTexts.
         ChickenData data = m_chickenSprites[m_selected];
-        ProfilePrefs.Inventory invetory = SingletonGameObject<ProfilePrefs.Profile>.Instance.Inventory;
-        invetory.Buy(data);
+        ProfilePrefs.Inventory inventory = SingletonGameObject<ProfilePrefs.Profile>.Instance.Inventory;
+        inventory.Buy(data);
         UpdateTexts();
 
         SingletonGameObject<MainManager>.Instance.StartScreen.UpdateEggs();

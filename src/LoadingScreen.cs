@@ -20,7 +20,7 @@ public class LoadingScreen : SingletonGameObject<LoadingScreen>
     private string m_sceneName;
     private string m_emptyScene = "Empty";
 
-    private bool m_waintOnLevelWasLoaded;
+    private bool m_waitOnLevelWasLoaded;
 
     private bool m_useUi = true;
 
@@ -71,7 +71,7 @@ public class LoadingScreen : SingletonGameObject<LoadingScreen>
     /// </summary>
     private IEnumerator LoadSceneAsync()
     {
-        m_waintOnLevelWasLoaded = false;
+        m_waitOnLevelWasLoaded = false;
 
         yield return 0;
         AsyncOperation async = SceneManager.LoadSceneAsync(m_emptyScene);
@@ -102,13 +102,13 @@ public class LoadingScreen : SingletonGameObject<LoadingScreen>
 
         // Set just before activation so that OnLevelWasLoaded reacts only to the target scene and
         // not to the "Empty" scene.
-        m_waintOnLevelWasLoaded = true;
+        m_waitOnLevelWasLoaded = true;
         async.allowSceneActivation = true;
     }
 
     void OnLevelWasLoaded(int level)
     {
-        if (!m_waintOnLevelWasLoaded)
+        if (!m_waitOnLevelWasLoaded)
         {
             return;
         }
@@ -117,6 +117,6 @@ public class LoadingScreen : SingletonGameObject<LoadingScreen>
         EventSceneLoaded.SafeInvoke(m_sceneName);
 
         gameObject.SetActive(false);
-        m_waintOnLevelWasLoaded = false;
+        m_waitOnLevelWasLoaded = false;
     }
 }

@@ -115,10 +115,10 @@ public class MainManager : SingletonGameObject<MainManager>
 			m_scoresPanel.HideResurectionScreen ();
 			OnDeadEnd ();
 
-			if (SingletonGameObject<Profile>.Instance.Statistic.BunnerShowedCount % 3 == 0)
+			if (SingletonGameObject<Profile>.Instance.Statistic.BannerShowedCount % 3 == 0)
 				Appodeal.show(1);
 
-			SingletonGameObject<Profile>.Instance.Statistic.BunnerShowedCount++;
+			SingletonGameObject<Profile>.Instance.Statistic.BannerShowedCount++;
 		}
 		else
 		{
@@ -321,18 +321,18 @@ public class MainManager : SingletonGameObject<MainManager>
 
 	public void Sharing()
 	{
-		string sharingMessage = string.Format(m_sharingText, (int)SingletonGameObject<Profile>.Instance.Statistic.BestScores, GetAppsotrePage());
-		string sharingExtraMessage = string.Format(m_sharingExtraText, (int)SingletonGameObject<Profile>.Instance.Statistic.BestScores, GetAppsotrePage());
+		string sharingMessage = string.Format(m_sharingText, (int)SingletonGameObject<Profile>.Instance.Statistic.BestScores, GetAppstorePage());
+		string sharingExtraMessage = string.Format(m_sharingExtraText, (int)SingletonGameObject<Profile>.Instance.Statistic.BestScores, GetAppstorePage());
 
 		SharingManager.ShareText(m_sharingTitle, sharingMessage, sharingExtraMessage);
 	}
 
 	public void OpenAppstorePage()
 	{
-		Application.OpenURL(GetAppsotrePage());
+		Application.OpenURL(GetAppstorePage());
 	}
 
-	private string GetAppsotrePage()
+	private string GetAppstorePage()
 	{
 		string stringToEdit = "";
 		#if UNITY_ANDROID && !UNITY_EDITOR

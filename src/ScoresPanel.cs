@@ -101,8 +101,8 @@ public class ScoresPanel : MonoBehaviour
         // Distance along X since StartCalc, scaled down; 100 units travelled with 0.3 gives 30.
         Scores = (Runner.transform.position.x - m_startPosX) * m_scoreMultiplier;
         // Cast truncates toward zero, so 29.9 shows as 29.
-        int lenght = (int)Scores;
-        m_runnerLength.text = lenght.ToString();
+        int length = (int)Scores;
+        m_runnerLength.text = length.ToString();
     }
 
     /// <summary>

@@ -14,7 +14,7 @@ public class TutorialAction : MonoBehaviour
     private void OnTriggerEnter(Collider collider)
     {
         // Ignores triggers within 30 frames of the last one so one pass does not fire twice.
-        if (m_lastDetected + FRAMES_DEALY >= Time.frameCount)
+        if (m_lastDetected + FRAMES_DELAY >= Time.frameCount)
         {
             return;
         }
@@ -45,5 +45,5 @@ public class TutorialAction : MonoBehaviour
     /// Half a second at 60 frames per second, that is 30 frames; at other frame rates the real
     /// delay differs.
     /// </summary>
-    private const int FRAMES_DEALY = (int)(60 * 0.5f);
+    private const int FRAMES_DELAY = (int)(60 * 0.5f);
 }

@@ -10,7 +10,7 @@ namespace ProfilePrefs
         /// <summary>
         /// Not saved; Load resets it to 1, so the ad counter restarts with every session.
         /// </summary>
-        public float BunnerShowedCount { get; set; }
+        public float BannerShowedCount { get; set; }
 
         public float BestScores
         {
@@ -27,7 +27,7 @@ namespace ProfilePrefs
 
         public void Load()
         {
-            BunnerShowedCount = 1f;
+            BannerShowedCount = 1f;
             // Goes through the max setter, so if loading ran twice, the higher of the two values
             // would win.
             BestScores = SecurePlayerPrefs.PlayerPrefs.GetFloat("Statistic.BestScores", 0f);
