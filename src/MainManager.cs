@@ -145,7 +145,7 @@ public class MainManager : SingletonGameObject<MainManager>
 	public void RunnerDead(GameObject runnerObj)
 	{
 		Runner runner = runnerObj.GetComponent<Runner> ();
-		runner.OnDead (new System.Action(OnDeadEnd));
+		runner.OnDead (OnDeadEnd);
 	}
 
 	private void OnDeadEnd()

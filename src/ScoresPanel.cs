@@ -86,7 +86,7 @@ public class ScoresPanel : MonoBehaviour
     {
         // A visible pause screen is closed first so it does not stay open when the panel is
         // hidden.
-        if (m_pauseScreen.gameObject.activeSelf)
+        if (m_pauseScreen.activeSelf)
         {
             PauseGame(false, true);
         }
@@ -117,8 +117,8 @@ public class ScoresPanel : MonoBehaviour
 
     public void PauseGame(bool isPause, bool withContinueButton = true)
     {
-        m_pauseScreen.gameObject.SetActive(isPause);
-        m_pauseButton.gameObject.SetActive(isPause == false);
+        m_pauseScreen.SetActive(isPause);
+        m_pauseButton.SetActive(isPause == false);
         // The continue button shows only for a normal pause, never on the revive screen.
         m_pauseContinueButton.SetActive(isPause && withContinueButton);
     }
