@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// What the project's settings, prefabs and main scene "Test" held, built in code: the least that lets
-/// every job of the game run. Sprites and textures are blank placeholders.
+/// every part of the game run. Sprites and textures are blank placeholders.
 /// </summary>
 public static partial class World
 {
